@@ -13,3 +13,11 @@ public interface IRequestHandler<TRequest, TResponse>
 {
     Task<TResponse> Handle(TRequest request, CancellationToken cancellationToken);
 }
+
+/// <summary>
+/// 请求标记接口
+/// </summary>
+/// <typeparam name="TResponse">响应类型</typeparam>
+public interface IRequest<TResponse>
+{
+}

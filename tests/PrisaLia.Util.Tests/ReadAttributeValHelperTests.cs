@@ -20,20 +20,22 @@ public class ReadAttributeValHelperTests
     }
 
     /// <summary>
-    /// 实例类：属性默认值-描述
+    /// 实例类：属性默认值-描述（先按静态取不影响实例）
     /// </summary>
     [Fact]
     public void GetDescriptionByValue_Instance_UsesDefaultValues()
     {
+        Assert.Null(ReadAttributeValHelper.GetDescriptionByValue<Model, DescriptionAttribute>("n", a => a.Description, isStatic: true));
         Assert.Equal("名称", ReadAttributeValHelper.GetDescriptionByValue<Model, DescriptionAttribute>("n", a => a.Description));
     }
 
     /// <summary>
-    /// 特性值或属性名；无特性屏蔽；属性选择器
+    /// 属性名或特性值（先无值选择器）；无特性屏蔽；属性选择器
     /// </summary>
     [Fact]
     public void GetPropOrAttributeNames_AttributeOrNameSkipAndPredicate()
     {
+        Assert.Equal(new List<string> { "Name", "Age" }, ReadAttributeValHelper.GetPropOrAttributeNames<Model, DescriptionAttribute>());
         Assert.Equal(new List<string> { "名称", "Age" }, ReadAttributeValHelper.GetPropOrAttributeNames<Model, DescriptionAttribute>(valSelector: a => a.Description));
         Assert.Equal(new List<string> { "名称" }, ReadAttributeValHelper.GetPropOrAttributeNames<Model, DescriptionAttribute>(valSelector: a => a.Description, skipIfNoAttr: true));
         Assert.Equal(new List<string> { "Age" }, ReadAttributeValHelper.GetPropOrAttributeNames<Model, DescriptionAttribute>(p => p.Name == "Age", a => a.Description));

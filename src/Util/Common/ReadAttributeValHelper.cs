@@ -11,7 +11,7 @@ public static class ReadAttributeValHelper
     /// <summary>
     /// 值-成员 映射缓存
     /// </summary>
-    private static readonly ConcurrentDictionary<Type, Dictionary<string, MemberInfo>> _cacheValue = new ConcurrentDictionary<Type, Dictionary<string, MemberInfo>>();
+    private static readonly ConcurrentDictionary<(Type, bool), Dictionary<string, MemberInfo>> _cacheValue = new ConcurrentDictionary<(Type, bool), Dictionary<string, MemberInfo>>();
     /// <summary>
     /// 属性名/特性值 缓存
     /// </summary>
@@ -33,7 +33,7 @@ public static class ReadAttributeValHelper
             return null;
         }
         //构建当前'类型'的映射表
-        var dict = _cacheValue.GetOrAdd(typeof(T), type => BuildMemberMap(type, isStatic));
+        var dict = _cacheValue.GetOrAdd((typeof(T), isStatic), key => BuildMemberMap(key.Item1, key.Item2));
         if (dict.TryGetValue(value, out var member))
         {
             var attr = member.GetCustomAttribute<TAttr>();
@@ -56,7 +56,7 @@ public static class ReadAttributeValHelper
     /// <returns></returns>
     public static List<string> GetPropOrAttributeNames<T, TAttr>(Func<PropertyInfo, bool>? predicate = null, Func<TAttr, string>? valSelector = null, bool skipIfNoAttr = false) where T : class where TAttr : Attribute
     {
-        var key = $"{typeof(T).FullName}_{typeof(TAttr).FullName}_{predicate?.Method.Name}_{skipIfNoAttr}";
+        var key = $"{typeof(T).FullName}_{typeof(TAttr).FullName}_{predicate?.Method.Name}_{valSelector?.Method.Name}_{skipIfNoAttr}";
         return _cacheProp.GetOrAdd(key, _ =>
         {
             var props = typeof(T).GetProperties();

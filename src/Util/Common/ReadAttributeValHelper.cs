@@ -60,9 +60,9 @@ public static class ReadAttributeValHelper
         return _cacheProp.GetOrAdd(key, _ =>
         {
             var props = typeof(T).GetProperties();
-            var props2 = predicate is null ? props : props.Where(predicate);
+            var selectedProps = predicate is null ? props : props.Where(predicate);
             var list = new List<string>();
-            foreach (var p in props2)
+            foreach (var p in selectedProps)
             {
                 var attr = p.GetCustomAttribute<TAttr>();
                 if (attr is not null && valSelector is not null)

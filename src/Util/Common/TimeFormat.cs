@@ -51,12 +51,12 @@ public static class TimeFormat
     /// <returns></returns>
     public static List<int> QuarterChangMonth(int que)
     {
-        int que1 = que * 3 - 2;
-        List<int> monthS = new List<int>();
+        int firstMonth = que * 3 - 2;
+        List<int> months = new List<int>();
         for (int i = 0; i < 3; i++)
         {
-            monthS.Add(que1 + i);
+            months.Add(firstMonth + i);
         }
-        return monthS;
+        return months;
     }
 }

@@ -69,7 +69,7 @@ public static class SettingReadHelper
         {
             modelList.Add(new ConfigHanddleModel { ConfigId = i + 1, ConfigName = rows[i] });
         }
-        return new PageResult<ConfigHanddleModel>((long)modelList.Count, modelList);
+        return new PageResult<ConfigHanddleModel>(modelList.Count, modelList);
     }
 
     // ========================= Private Methods =========================
